@@ -159,8 +159,9 @@ namespace QuariLix.Util
 					listBox1.Items.Add (Path.GetFileName (nazwaPliku));
 			}
 
-			// Drive roots such as "C:\" are shown as "<C:>", using only their first two
-			// characters. The full root is kept in listaDyskow so that it can be navigated to.
+			// Drive roots such as "C:\" are shown as "<C:>", using at most their first two
+			// characters, so a one-character root such as "/" shows whole. The full root is kept
+			// in listaDyskow so that it can be navigated to.
 			if (uwzglednijDyski)
 			{
 				// Pobieram listy dyskow
@@ -168,7 +169,7 @@ namespace QuariLix.Util
 	
 				// Wyswietlam je
 				foreach (string nazwaDysku in listaDyskow)
-					listBox1.Items.Add ("<" + nazwaDysku.Substring(0, 2) + ">");
+					listBox1.Items.Add ("<" + nazwaDysku.Substring(0, Math.Min(2, nazwaDysku.Length)) + ">");
 			}
 		}
 
@@ -739,6 +740,24 @@ namespace QuariLix.Util
 			}
 		}
 		
+		/// <summary>
+		/// Occures when mouse button is pressed.
+		/// </summary>
+		/// <param name="sender">Object sending event.</param>
+		/// <param name="e">MouseEventArgs passed along by event.</param>
+		private void listBox1_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			this.OnMouseDown (e);
+
+			// Only the left button can begin a drag, so the press and its position are recorded
+			// for listBox1_MouseMove.
+			if (e.Button == System.Windows.Forms.MouseButtons.Left)
+			{
+				mouseClicked = true;
+				mouseClickedPos = new System.Drawing.Point(e.X, e.Y);
+			}
+		}
+
 		/// <summary>
 		/// Occures when mouse button is released.
 		/// </summary>
