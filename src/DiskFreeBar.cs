@@ -103,12 +103,13 @@ namespace QuariLix.Util
 		{
 			// The object path is built as Win32_LogicalDisk='X:', so the argument must be a single
 			// drive letter with no colon of its own.
-			ManagementObject disk = new ManagementObject("Win32_LogicalDisk='" + driveLetter +":'");
-
-			// WMI returns these properties as boxed unsigned 64-bit values, so they are read back
-			// through their string form into Int64. A property that comes back null makes ToString
-			// throw here.
-			return (Int64.Parse(disk[desiredInformation].ToString()));
+			using (ManagementObject disk = new ManagementObject("Win32_LogicalDisk='" + driveLetter +":'"))
+			{
+				// WMI returns these properties as boxed unsigned 64-bit values, so they are converted
+				// into Int64. A property that comes back null, such as the size of a drive with no
+				// media, gives 0.
+				return (Convert.ToInt64(disk[desiredInformation]));
+			}
 		}
 
 		/// <summary>
@@ -126,8 +127,8 @@ namespace QuariLix.Util
 
 			// The multiplication is done in long before the division, so the fraction is not
 			// truncated to zero first. With 375 occupied out of 500 the bar shows 75. A size of
-			// zero throws DivideByZeroException here.
-			progressBar1.Value = (int)((100 * zajete) / rozmiar);
+			// zero, as for a drive with no media, shows an empty bar.
+			progressBar1.Value = (rozmiar == 0) ? 0 : (int)((100 * zajete) / rozmiar);
 		}
 
 		/// <summary>
@@ -215,9 +216,11 @@ namespace QuariLix.Util
 			get
 			{
 				// Unlike the size properties, the string properties query WMI again on every read.
-				// A null VolumeName, such as an unlabelled or empty drive, throws on ToString.
-				ManagementObject disk = new ManagementObject("Win32_LogicalDisk='" + literaDysku + ":'");
-				return (disk["VolumeName"].ToString());			
+				// A null VolumeName, such as an unlabelled or empty drive, gives an empty string.
+				using (ManagementObject disk = new ManagementObject("Win32_LogicalDisk='" + literaDysku + ":'"))
+				{
+					return (Convert.ToString(disk["VolumeName"]));
+				}
 			}
 		}
 
@@ -230,8 +233,10 @@ namespace QuariLix.Util
 		{
 			get
 			{
-				ManagementObject disk = new ManagementObject("Win32_LogicalDisk='" + literaDysku + ":'");
-				return (disk["Description"].ToString());
+				using (ManagementObject disk = new ManagementObject("Win32_LogicalDisk='" + literaDysku + ":'"))
+				{
+					return (disk["Description"].ToString());
+				}
 			}
 		}
 
@@ -244,8 +249,11 @@ namespace QuariLix.Util
 		{
 			get
 			{
-				ManagementObject disk = new ManagementObject("Win32_LogicalDisk='" + literaDysku + ":'");
-				return (disk["FileSystem"].ToString());
+				// A drive with no media has no file system, which gives an empty string.
+				using (ManagementObject disk = new ManagementObject("Win32_LogicalDisk='" + literaDysku + ":'"))
+				{
+					return (Convert.ToString(disk["FileSystem"]));
+				}
 			}
 		}
 
@@ -258,8 +266,11 @@ namespace QuariLix.Util
 		{
 			get
 			{
-				ManagementObject disk = new ManagementObject("Win32_LogicalDisk='" + literaDysku + ":'");
-				return (disk["VolumeSerialNumber"].ToString());
+				// A drive with no media has no serial number, which gives an empty string.
+				using (ManagementObject disk = new ManagementObject("Win32_LogicalDisk='" + literaDysku + ":'"))
+				{
+					return (Convert.ToString(disk["VolumeSerialNumber"]));
+				}
 			}
 		}
 	}

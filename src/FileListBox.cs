@@ -184,6 +184,11 @@ namespace QuariLix.Util
 				{
 					components.Dispose();
 				}
+				// The watcher goes with the control, so that its events stop coming.
+				if(wartownik != null)
+				{
+					wartownik.Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}
@@ -318,10 +323,12 @@ namespace QuariLix.Util
 			}
 			set
 			{
+				// A nonexistent path throws before it is stored, so the path, the list, the event and
+				// the watcher all stay as they were.
+				if (value != null && ! Directory.Exists(value)) throw ( new Exception ("Katalog " + value + " nie istnieje!"));
 				// Assigning null here makes the refresh fall back to the current directory.
 				sciezkaKatalogu = value;
-				// The listing runs before the watcher is moved, so a nonexistent path throws from
-				// here. In that case the event does not fire and the watcher keeps its old path.
+				// The listing runs before the watcher is moved.
 				PobierzZawartoscKatalogu();
 				
 				// Zas wywoluje zdarzenie informujace o zmianie katalogu
@@ -602,8 +609,10 @@ namespace QuariLix.Util
 			wartownik.Deleted += new System.IO.FileSystemEventHandler(this.PrzyZmianie);
 			wartownik.Renamed += new System.IO.RenamedEventHandler(this.PrzyZmianie_Renamed);
 			
-			// Watching is enabled from construction onward. Watcher events arrive on a thread-pool
-			// thread, because no SynchronizingObject is set.
+			// Watcher events are handed to the control's thread, where the list is rebuilt, rather
+			// than run on a thread-pool thread.
+			wartownik.SynchronizingObject = this;
+			// Watching is enabled from construction onward.
 			wartownik.EnableRaisingEvents = true;
 		}
 

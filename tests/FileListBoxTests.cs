@@ -28,6 +28,8 @@ namespace QuariLix.Util.Tests
 				File.WriteAllText(Path.Combine(folder, name), name);
 			control = new FileListBox();
 			control.DirectoryPath = folder;
+			// As on a shown form, the control has its window, so that the watcher's events reach it.
+			control.CreateControl();
 			list = (ListBox)control.Controls[0];
 		}
 
@@ -69,7 +71,7 @@ namespace QuariLix.Util.Tests
 
 		private static bool WaitFor(Func<bool> condition)
 		{
-			for (int i = 0; i < 50 && !condition(); i++) Thread.Sleep(100);
+			for (int i = 0; i < 50 && !condition(); i++) { Application.DoEvents(); Thread.Sleep(100); }
 			return condition();
 		}
 
@@ -107,12 +109,15 @@ namespace QuariLix.Util.Tests
 				Directory.SetCurrentDirectory(current);
 			}
 
+			control.DirectoryPath = folder;
 			int changes = 0;
 			control.DirectoryPathChanged += (s, e) => changes++;
 			string[] before = Rows();
 			Assert.Throws<Exception>(() => control.DirectoryPath = Path.Combine(folder, "missing"));
 			Assert.Equal(0, changes);
 			Assert.Equal(before, Rows());
+			Assert.Equal(folder, control.DirectoryPath);
+			control.Refresh();
 		}
 
 		[Fact]
@@ -214,8 +219,12 @@ namespace QuariLix.Util.Tests
 		[Fact]
 		public void Job6_TheWatcherKeepsTheListCurrent()
 		{
+			// The list is rebuilt on the control's own thread, never on the watcher's.
+			int thread = Thread.CurrentThread.ManagedThreadId, other = 0;
+			list.Invalidated += (s, e) => other += Thread.CurrentThread.ManagedThreadId == thread ? 0 : 1;
 			File.WriteAllText(Path.Combine(folder, "new.txt"), "");
 			Assert.True(WaitFor(() => list.Items.Contains("new.txt")));
+			Assert.Equal(0, other);
 			Directory.Move(Path.Combine(folder, "a"), Path.Combine(folder, "c"));
 			Assert.True(WaitFor(() => list.Items.Contains("[c]") && !list.Items.Contains("[a]")));
 			File.Delete(Path.Combine(folder, "new.txt"));
@@ -228,6 +237,7 @@ namespace QuariLix.Util.Tests
 			control.DirectoryWatchingEnabled = false;
 			File.WriteAllText(Path.Combine(folder, "off.txt"), "");
 			Thread.Sleep(1000);
+			Application.DoEvents();
 			Assert.DoesNotContain("off.txt", Rows());
 			control.DirectoryWatchingEnabled = true;
 			Assert.Contains("off.txt", Rows());
@@ -246,7 +256,6 @@ namespace QuariLix.Util.Tests
 			control.MouseDrag += (s, e) => drags++;
 			// Pressing on the row of x.txt selects it, as it does for a person; the list finds the
 			// row through its window.
-			control.CreateControl();
 			System.Drawing.Rectangle row = list.GetItemRectangle(list.Items.IndexOf("x.txt"));
 			int x = row.X + 10, y = row.Y + 5;
 			Mouse("OnMouseDown", MouseButtons.Left, x, y);

@@ -11,7 +11,7 @@ namespace System.Management
 	/// <summary>
 	/// A logical disk named by an object path of the form Win32_LogicalDisk='X:'.
 	/// </summary>
-	public class ManagementObject
+	public class ManagementObject : IDisposable
 	{
 		/// <summary>
 		/// Drive letter taken from the object path.
@@ -40,6 +40,8 @@ namespace System.Management
 				if (indeks < 0 || indeks >= korzenie.Length)
 					throw new DriveNotFoundException("Not found: Win32_LogicalDisk='" + literaDysku + ":'");
 				DriveInfo dysk = new DriveInfo(korzenie[indeks]);
+				// As WMI does for a drive with no media, only the description is given, the rest is null.
+				if (!dysk.IsReady && propertyName != "Description") return null;
 
 				switch (propertyName)
 				{
@@ -52,6 +54,13 @@ namespace System.Management
 				}
 				throw new ArgumentException("Not found: " + propertyName, "propertyName");
 			}
+		}
+
+		/// <summary>
+		/// Releases the object; this stand-in holds nothing to release.
+		/// </summary>
+		public void Dispose()
+		{
 		}
 
 		/// <summary>
