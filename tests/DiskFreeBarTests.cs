@@ -6,14 +6,14 @@ using Xunit;
 namespace QuariLix.Util.Tests
 {
 	/// <summary>
-	/// Jobs 9 to 11: a real DiskFreeBar on drive C, which is the first root of this machine.
+	/// A real DiskFreeBar on drive C, which is the first root of this machine.
 	/// </summary>
 	public class DiskFreeBarTests
 	{
 		private readonly DiskFreeBar bar = new DiskFreeBar();
 
 		[Fact]
-		public void Job9_TheBarShowsTheDrivesUse()
+		public void TheBarShowsTheDrivesUse()
 		{
 			bar.DriveLetter = 'c';
 			Assert.Equal('C', bar.DriveLetter);
@@ -31,7 +31,7 @@ namespace QuariLix.Util.Tests
 		}
 
 		[Fact]
-		public void Job10_TheDriveIsDescribed()
+		public void TheDriveIsDescribed()
 		{
 			Assert.NotEmpty(bar.DriveVolumeName);
 			Assert.NotEmpty(bar.DriveDescription);
@@ -40,7 +40,7 @@ namespace QuariLix.Util.Tests
 		}
 
 		[Fact]
-		public void Job11_GetDiskInfoGivesOneFigure()
+		public void GetDiskInfoGivesOneFigure()
 		{
 			Assert.Equal(bar.DiskSize, DiskFreeBar.GetDiskInfo('C', "Size"));
 		}

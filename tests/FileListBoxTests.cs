@@ -12,7 +12,7 @@ using Xunit;
 namespace QuariLix.Util.Tests
 {
 	/// <summary>
-	/// Jobs 1 to 8: a real FileListBox on a temporary folder, driven through its inner list.
+	/// A real FileListBox on a temporary folder, driven through its inner list.
 	/// </summary>
 	public class FileListBoxTests : IDisposable
 	{
@@ -76,7 +76,7 @@ namespace QuariLix.Util.Tests
 		}
 
 		[Fact]
-		public void Job1_DirectoryPathListsTheFolderInOrder()
+		public void DirectoryPathListsTheFolderInOrder()
 		{
 			int changes = 0;
 			control.DirectoryPathChanged += (s, e) => changes++;
@@ -121,7 +121,7 @@ namespace QuariLix.Util.Tests
 		}
 
 		[Fact]
-		public void Job2_VisibilityAndFilterChooseTheRows()
+		public void VisibilityAndFilterChooseTheRows()
 		{
 			control.DrivesVisible = false;
 			control.Filter = "*.txt";
@@ -152,7 +152,7 @@ namespace QuariLix.Util.Tests
 		}
 
 		[Fact]
-		public void Job3_DoubleClickMovesBetweenFoldersAndTheWatcherFollows()
+		public void DoubleClickMovesBetweenFoldersAndTheWatcherFollows()
 		{
 			int changes = 0;
 			control.DirectoryPathChanged += (s, e) => changes++;
@@ -170,7 +170,7 @@ namespace QuariLix.Util.Tests
 		}
 
 		[Fact]
-		public void Job4_DoubleClickOnAFileRaisesFileDoubleClicked()
+		public void DoubleClickOnAFileRaisesFileDoubleClicked()
 		{
 			List<string> files = new List<string>();
 			control.FileDoubleClicked += (s, e, name) => files.Add(name);
@@ -194,7 +194,7 @@ namespace QuariLix.Util.Tests
 		}
 
 		[Fact]
-		public void Job5_FileNameFollowsTheSelection()
+		public void FileNameFollowsTheSelection()
 		{
 			int selected = 0, clicks = 0;
 			control.SelectedFileChanged += (s, e) => selected++;
@@ -217,7 +217,7 @@ namespace QuariLix.Util.Tests
 		}
 
 		[Fact]
-		public void Job6_TheWatcherKeepsTheListCurrent()
+		public void TheWatcherKeepsTheListCurrent()
 		{
 			// The list is rebuilt on the control's own thread, never on the watcher's.
 			int thread = Thread.CurrentThread.ManagedThreadId, other = 0;
@@ -249,7 +249,7 @@ namespace QuariLix.Util.Tests
 		}
 
 		[Fact]
-		public void Job7_DraggingRaisesMouseDragThenStartDrag()
+		public void DraggingRaisesMouseDragThenStartDrag()
 		{
 			int drags = 0;
 			string started = null;
@@ -290,7 +290,7 @@ namespace QuariLix.Util.Tests
 		}
 
 		[Fact]
-		public void Job8_InnerListEventsReachTheControl()
+		public void InnerListEventsReachTheControl()
 		{
 			List<string> seen = new List<string>();
 			control.MouseDown += (s, e) => seen.Add("MouseDown");
